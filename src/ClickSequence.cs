@@ -1,0 +1,45 @@
+using UnityEngine;
+
+/// <summary>
+/// Completes on a click with the required cursor over any 2D collider at the cursor position.
+/// </summary>
+public class ClickSequence : SequenceableAction
+{
+    public float ColliderRadius = 0.4f;
+    public GameObject ClickPosition;
+    public StationCursor.StationButtonType RequiredCursor;
+
+    public override void OnStartAction()
+    {
+        // The cursor's own collider is turned off so the point check does not hit it.
+        StationController.Instance.StationCursor.EnableCollider(false);
+        // A new trigger is added each time the action starts.
+        CircleCollider2D clickCollider = ClickPosition.AddComponent<CircleCollider2D>();
+        clickCollider.radius = ColliderRadius;
+        clickCollider.isTrigger = true;
+
+        SoldeNix.ManagerLocator.Overlay.Cursor.StationCursorDownEvent += OnClick;
+    }
+
+    public override void OnEndAction()
+    {
+        StationController.Instance.StationCursor.EnableCollider(true);
+    }
+
+    protected virtual void OnClick(Vector2 mousePosition)
+    {
+        Collider2D targetCollider;
+        // OverlapPoint checks every collider, not only the one added here.
+        if (StationController.Instance.StationCursor.CurrentCursorType == RequiredCursor &&
+            (targetCollider = Physics2D.OverlapPoint(StationController.Instance.StationCursor.transform.position)))
+        {
+            SoldeNix.ManagerLocator.Overlay.Cursor.StationCursorDownEvent -= OnClick;
+            ActionComplete();
+        }
+    }
+
+    void OnDrawGizmosSelected()
+    {
+        Gizmos.DrawSphere(ClickPosition.transform.position, ColliderRadius);
+    }
+}
