@@ -3,7 +3,8 @@ using SoldeNix;
 using UnityEngine;
 
 /// <summary>
-/// Plays the credits for a fixed time, then returns to the splash screen through the loading scene.
+/// Plays the credits for a fixed time, then goes through the loading scene to
+/// GoToSceneAfterCredits (the splash screen by default).
 /// </summary>
 public class CreditsViewController : MonoBehaviour, ISceneViewController
 {
@@ -27,7 +28,6 @@ public class CreditsViewController : MonoBehaviour, ISceneViewController
             m_timer += Time.deltaTime;
             yield return null;
         }
-        // The target is always "Splash"; GoToSceneAfterCredits is not read here.
-        ManagerLocator.SceneManager.LoadSceneAsync("Loading", LoadingViewController.CreateLoadingData("Splash", string.Empty, Color.white, Color.white, null), null);
+        ManagerLocator.SceneManager.LoadSceneAsync("Loading", LoadingViewController.CreateLoadingData(Scenes.GetSceneNameFromEnum(GoToSceneAfterCredits), string.Empty, Color.white, Color.white, null), null);
     }
 }

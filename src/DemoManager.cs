@@ -33,6 +33,6 @@ public class DemoManager : MonoBehaviour, IManager
 	{
 		m_resetTimer = 0;
 		// Going back to the splash scene drops the reset timer back to zero first.
-		ManagerLocator.SceneManager.LoadSceneAsync( "Splash", loadTransition:null, unloadTransition:null );
+		ManagerLocator.SceneManager.LoadSceneAsync( "Splash", sceneData:null, onComplete:null );
 	}
 }

@@ -6,6 +6,7 @@ using SoldeNix;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using SceneManager = UnityEngine.SceneManagement.SceneManager;
 
 /// <summary>
 /// Owns the fade container, pause and debug menus and the save indicator; other managers reach it

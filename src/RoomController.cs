@@ -118,7 +118,7 @@ public class RoomController : Singleton<RoomController>, ISceneViewController
             PlayerManager.LastOutfit = ((RoomControllerData)loadData).Outfit;
         }
 
-        if(PlayerManager.LastOutfit == PlayerManager.PlayerOutfit.Undefined)
+        if(PlayerManager.LastOutfit == PlayerManager.PlayerOutfit.None)
         { 
             // This is the default when coming straight from the Splash screen.
             // For the Prep scene we set the outfit based on game state.
@@ -333,7 +333,7 @@ public class RoomController : Singleton<RoomController>, ISceneViewController
         ManagerLocator.Analytics.EndPrepRoomStart(GameState.Day, GameState.Part);
         
         ManagerLocator.SceneManager.LoadSceneAsync("Loading",
-                                                   LoadingViewController.CreateLoadingData("Desktop_" + GameState.Day, null, Color.white, Color.white, emails));
+                                                   LoadingViewController.CreateLoadingData("Desktop_" + GameState.Day, null, Color.white, Color.white, emails), null);
     }
 
     public void GoToStationScene(Scenes.Scene nextScene, bool shouldIncrementPart)
@@ -345,7 +345,7 @@ public class RoomController : Singleton<RoomController>, ISceneViewController
         }
 
         ManagerLocator.SceneManager.LoadSceneAsync("Loading",
-                                                   LoadingViewController.CreateLoadingData(Scenes.GetSceneNameFromEnum(nextScene), null, Color.white, Color.white, null));
+                                                   LoadingViewController.CreateLoadingData(Scenes.GetSceneNameFromEnum(nextScene), null, Color.white, Color.white, null), null);
     }
 
     public void EndDay()
@@ -356,7 +356,7 @@ public class RoomController : Singleton<RoomController>, ISceneViewController
         // that day's outfit.
         GameState.IncrementDay();
         ManagerLocator.SceneManager.LoadSceneAsync("Loading",
-                                                   LoadingViewController.CreateLoadingData(GameState.GetRoomSceneForCurrentDay(), ManagerLocator.Date.GetDateStringForCurrentDay(), Color.black, Color.white, new RoomControllerData { LoadingFakeWaitTime = 4.0f, Outfit = GameState.GetOutfitForDay() }));
+                                                   LoadingViewController.CreateLoadingData(GameState.GetRoomSceneForCurrentDay(), ManagerLocator.Date.GetDateStringForCurrentDay(), Color.black, Color.white, new RoomControllerData { LoadingFakeWaitTime = 4.0f, Outfit = GameState.GetOutfitForDay() }), null);
     }
 
     EventInstance m_cremationLoopInstance;

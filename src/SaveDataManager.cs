@@ -87,8 +87,8 @@ public class SaveDataManager : MonoBehaviour, IManager
             SaveOptionsData().Join();
         }
 
-        // The slot is still 0 here, because ResetOptionsToSaved has not yet copied SaveSlot, so
-        // slot 0 is the one read at startup.
+        // The options name the slot written last, so the newest save is the one read at startup.
+        m_currentSaveSlot = Options.SaveSlot;
         var gameSavePath = GetGameSavePath();
         if( File.Exists( gameSavePath ) )
         {

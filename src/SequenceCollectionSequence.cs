@@ -66,6 +66,6 @@ public class SequenceCollectionSequence : SequenceableAction
 
     public void DestroyCursorHinge()
     {
-        Destroy(SoldeNix.Singleton<StationController>.Instance.StationCursor.GetComponent<HingeJoint2D>());
+        Destroy(SoldeNix.Singleton<StationController>.Instance.StationCursor.GetComponent<SpringJoint2D>());
     }
 }

@@ -1,6 +1,7 @@
 using SoldeNix;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using SceneManager = UnityEngine.SceneManagement.SceneManager;
 
 /// <summary>
 /// Sets the game's day and part. Outside scenes whose name contains Cremation, it first reports the

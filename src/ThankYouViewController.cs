@@ -32,7 +32,7 @@ public class ThankYouViewController : Singleton<ThankYouViewController>, ISceneV
             // Stops the auto-continue coroutine so it cannot start a second scene load.
             StopAllCoroutines();
             ManagerLocator.SceneManager.LoadSceneAsync("Loading",
-                                                   LoadingViewController.CreateLoadingData("Splash", null, Color.white, Color.white, null));
+                                                   LoadingViewController.CreateLoadingData("Splash", null, Color.white, Color.white, null), null);
         }
     }
 
@@ -46,6 +46,6 @@ public class ThankYouViewController : Singleton<ThankYouViewController>, ISceneV
         }
 
         ManagerLocator.SceneManager.LoadSceneAsync("Loading",
-                                                   LoadingViewController.CreateLoadingData("Splash", null, Color.white, Color.white, null));
+                                                   LoadingViewController.CreateLoadingData("Splash", null, Color.white, Color.white, null), null);
     }
 }
