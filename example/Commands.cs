@@ -45,7 +45,10 @@ public static class Commands
                 Host.Step();
                 break;
             case "click":
+                // Two frames of hover first, as a hand would: what follows the pointer gets there.
                 MoveTo(Number(words, 1), Number(words, 2));
+                Host.Step();
+                Host.Step();
                 Host.SetMouseButton(true);
                 Host.Step();
                 Host.SetMouseButton(false);
@@ -59,7 +62,7 @@ public static class Commands
                 Host.Step();
                 break;
             case "print":
-                Print(words[1]);
+                Print(string.Join(" ", words, 1, words.Length - 1));
                 break;
             case "screenshot":
                 RoomCamera camera = RoomController.Instance.PrepRoomCamera;
@@ -123,7 +126,7 @@ public static class Commands
             Host.Print(scenes + ", active " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             return;
         }
-        GameObject go = GameObject.Find(name);
+        GameObject go = GameObject.Find(name) ?? GameObject.Find(name + "(Clone)");
         if (go == null)
         {
             Host.Print(name + ": not found");

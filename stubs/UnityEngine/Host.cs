@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using Newtonsoft.Json;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -44,6 +45,13 @@ namespace UnityEngine
         /// The folder behind Application.persistentDataPath: the GAME_DATA_PATH setting, or a folder under temp.
         /// </summary>
         public static string PersistentDataPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? Path.Combine(Path.GetTempPath(), "game-data");
+
+        static Host()
+        {
+            // The JSON library is made ready on the main thread, so the game's save threads don't spend their
+            // first frames loading it.
+            JsonConvert.PopulateObject(JsonConvert.SerializeObject(new Resolution()), new Resolution());
+        }
 
         public static void Print(string line)
         {
@@ -118,7 +126,6 @@ namespace UnityEngine
             s_pendingKeys = new HashSet<string>();
 
             ProcessSceneOperations();
-            if (Environment.GetEnvironmentVariable("HOST_DEBUG") != null) foreach (Coroutine c in s_coroutines) Print("  [co] " + c.m_owner.GetType().Name + " waiting " + c.m_waitingFor);
             Physics2D.Step(Time.deltaTime);
             UnityEngine.EventSystems.PointerInput.Process();
 
@@ -454,7 +461,6 @@ namespace UnityEngine
         private static void Send(Component component, string message, object argument, int parameters)
         {
             MethodInfo method = FindMessage(component.GetType(), message, parameters);
-            if (Environment.GetEnvironmentVariable("HOST_DEBUG") != null && method != null && message != "Update") Print("  [msg] " + component.GetType().Name + "." + message);
             if (method == null)
             {
                 return;
