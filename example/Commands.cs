@@ -16,8 +16,6 @@ public static class Commands
     /// </summary>
     private const float DRAG_STEP = 8f;
 
-    private static Vector2 s_pointer;
-
     public static void Run(string line)
     {
         string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -82,7 +80,6 @@ public static class Commands
 
     private static void MoveTo(float x, float y)
     {
-        s_pointer = new Vector2(x, y);
         Host.SetPointer(x, y);
     }
 
@@ -94,10 +91,11 @@ public static class Commands
         Host.SetMouseButton(true);
         Host.Step();
         Vector2 target = new Vector2(x, y);
-        while (s_pointer != target)
+        while ((Vector2)Input.mousePosition != target)
         {
-            Vector2 delta = target - s_pointer;
-            Vector2 next = delta.magnitude <= DRAG_STEP ? target : s_pointer + delta / delta.magnitude * DRAG_STEP;
+            Vector2 pointer = Input.mousePosition;
+            Vector2 delta = target - pointer;
+            Vector2 next = delta.magnitude <= DRAG_STEP ? target : pointer + delta / delta.magnitude * DRAG_STEP;
             MoveTo(next.x, next.y);
             Host.Step();
         }

@@ -230,6 +230,7 @@ public static class StationScenes
         collection.m_actionsList.Add(remains);
         collection.m_actionsList.Add(music);
         collection.OnCollectionComplete.AddPersistentListener(collection.DestroyCursorHinge);
+        Step<StationBlockingTextSequence>("Processing").TextPrompts = new List<string> { "The processor is running." };
         Finish(2, 4);
     }
 }

@@ -27,12 +27,18 @@ public static class GameState
     public static Vector3 LastPosition { get; set; }
     public static Quaternion LastRotation { get; set; }
 
+    /// <summary>
+    /// A change of day or part starts a new state, with no saved position in it.
+    /// </summary>
     public static void SetDayAndPart(int day, int part, bool isDebug)
     {
+        if (day != Day || part != Part)
+        {
+            HasSavedPosition = false;
+        }
         Day = day;
         Part = part;
         IsDebug = isDebug;
-        HasSavedPosition = false;
     }
 
     public static void IncrementPart()

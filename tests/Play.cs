@@ -19,9 +19,10 @@ public static class Play
     public static string DataPath { get; private set; }
 
     /// <summary>
-    /// Ends any earlier game, then starts this one and runs the frames up to the first scene of play.
+    /// Ends any earlier game, then starts this one and runs the frames up to the first scene of play; a given
+    /// data folder is kept (a restart), otherwise the game gets a new one.
     /// </summary>
-    public static void Start(string scene, string firstScene = null)
+    public static void Start(string scene, string firstScene = null, string dataPath = null)
     {
         Host.Output = Lines.Add;
         Host.Reset();
@@ -29,7 +30,7 @@ public static class Play
         typeof(ManagerLocator).GetField("ManagersInitializedEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         GameState.ResetProgress();
         Lines.Clear();
-        DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Host.PersistentDataPath = DataPath;
         ExampleGame.Start(scene);
         WaitForScene(firstScene ?? (scene == "InitializationScene" ? "Splash" : scene), 10f);

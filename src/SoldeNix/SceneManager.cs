@@ -277,7 +277,6 @@ namespace SoldeNix
                 // A single load unloads every other scene, so the cache restarts with just this
                 // one.
                 m_cachedScenes.Clear();
-                m_cachedScenes.Add(loadData.SceneData);
             }
             loadData.SceneData.Initialize();
             loadData.SceneData.UpdateLoadProgress(1f);

@@ -192,7 +192,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Depth first, this object first; inactive objects are skipped unless asked for.
+        /// Depth first, this object first.
         /// </summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
@@ -217,12 +217,11 @@ namespace UnityEngine
             return default(T);
         }
 
+        /// <summary>
+        /// This object is always searched; its children only when active, unless inactive ones are asked for.
+        /// </summary>
         private void Collect<T>(List<T> found, bool children, bool includeInactive)
         {
-            if (children && !includeInactive && !activeInHierarchy)
-            {
-                return;
-            }
             foreach (Component component in m_components)
             {
                 if (component is T && !component.m_destroyed)
@@ -234,7 +233,10 @@ namespace UnityEngine
             {
                 foreach (Transform child in transform.m_children)
                 {
-                    child.gameObject.Collect(found, true, includeInactive);
+                    if (includeInactive || child.gameObject.activeInHierarchy)
+                    {
+                        child.gameObject.Collect(found, true, includeInactive);
+                    }
                 }
             }
         }

@@ -190,7 +190,9 @@ namespace UnityEngine
             s_coroutines.Clear();
             s_pendingKeys.Clear();
             s_buttonHeld = false;
+            s_pointer = Vector2.zero;
             Input.s_mouseHeld = false;
+            Input.s_mousePosition = Vector3.zero;
             Time.frameCount = 0;
             Time.time = 0f;
             Physics2D.ResetState();
