@@ -52,22 +52,25 @@ public class GeometryTests
         LineSegment segment = line.Segments[0];
 
         Assert.Equal(new Vector3(1f, 0f, 0f), line.MoveAlongLine(Vector3.zero, 1f, ref segment));
-        Assert.Equal(Line.LinePosition.Middle, line.AtEndOfLine(new Vector3(1f, 0f, 0f), segment));
         Assert.Equal(new Vector3(2f, 0f, 0f), line.MoveAlongLine(new Vector3(1f, 0f, 0f), 5f, ref segment));
         Assert.Same(line.Segments[1], segment);
+        Assert.Equal(Line.LinePosition.Middle, line.AtEndOfLine(new Vector3(2f, 0f, 0f), line.Segments[0]));
         Vector3 end = line.MoveAlongLine(new Vector3(2f, 0f, 0f), 10f, ref segment);
         Assert.Equal(new Vector3(2f, 3f, 0f), end);
         Assert.Same(line.Segments[1], segment);
         Assert.Equal(Line.LinePosition.End, line.AtEndOfLine(end, segment));
         Assert.Equal(new Vector3(2f, 0f, 0f), line.MoveAlongLine(new Vector3(2f, 1f, 0f), -5f, ref segment));
         Assert.Same(line.Segments[0], segment);
+        Vector3 start = line.MoveAlongLine(new Vector3(1f, 0f, 0f), -5f, ref segment);
+        Assert.Equal(Vector3.zero, start);
+        Assert.Same(line.Segments[0], segment);
+        Assert.Equal(Line.LinePosition.Start, line.AtEndOfLine(start, segment));
 
         line.Loop = true;
-        Assert.Equal(new Vector3(2f, 3f, 0f), line.MoveAlongLine(Vector3.zero, -1f, ref segment));
+        Assert.Equal(end, line.MoveAlongLine(start, -1f, ref segment));
         Assert.Same(line.Segments[1], segment);
-        Vector3 start = line.MoveAlongLine(end, 1f, ref segment);
-        Assert.Equal(Vector3.zero, start);
-        Assert.Equal(Line.LinePosition.Start, line.AtEndOfLine(start, segment));
+        Assert.Equal(start, line.MoveAlongLine(end, 1f, ref segment));
+        Assert.Same(line.Segments[0], segment);
     }
 
     [Fact]

@@ -88,11 +88,15 @@ public class SaveTests
     public void ResetOptionsDiscardsWhatWasNotSaved()
     {
         Play.Start("PrepRoom", "PrepRoom_1_1");
+        // The room's save writes the options too: changes start after it.
+        Play.WaitFor(() => ManagerLocator.Overlay.SaveAnimator.GetBool("SaveEnd"), 2f, "the room's save");
         Play.Run("key Escape", "click 640 260", "click 640 320");
         Assert.Equal(GameOptions.FontSize.Small, ManagerLocator.Save.Options.FontSize);
 
         Play.Run("click 640 260", "click 640 380");
         WaitForFile("options", "\"FontSize\":2");
+        // The writer records what it saved just after the file: a few frames for that.
+        Play.Run("wait 0.1");
         GameOptions.SetEmailFontSize(GameOptions.FontSize.Medium);
         Play.Run("click 640 320");
 
