@@ -23,11 +23,6 @@ namespace UnityEngine
             get { return m_gameObject.transform; }
         }
 
-        public string tag
-        {
-            get { return m_gameObject.tag; }
-        }
-
         /// <summary>
         /// Whether this component takes part in messages; only behaviours can be switched off.
         /// </summary>

@@ -51,11 +51,6 @@ namespace UnityEngine
             return buttonName == "Cancel" && s_keysDown.Contains("Escape");
         }
 
-        public static bool GetKeyDown(string name)
-        {
-            return s_keysDown.Contains(name);
-        }
-
         /// <summary>
         /// A mouse button counts as a key here, as in the engine.
         /// </summary>

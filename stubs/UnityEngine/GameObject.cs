@@ -16,7 +16,6 @@ namespace UnityEngine
         internal SceneRecord m_rootScene;
 
         public int layer { get; set; }
-        public string tag { get; set; }
 
         public GameObject() : this("New Game Object")
         {
@@ -42,7 +41,6 @@ namespace UnityEngine
         internal GameObject(string name, Type transformType, bool unplaced)
         {
             m_name = name;
-            tag = "Untagged";
             Attach((Component)Activator.CreateInstance(transformType, true));
         }
 

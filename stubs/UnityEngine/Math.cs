@@ -43,11 +43,8 @@ namespace UnityEngine
         public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Acos(float f) { return (float)Math.Acos(f); }
         public static float Asin(float f) { return (float)Math.Asin(f); }
-        public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-        public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
         public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
-        public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 
         public static float Clamp(float value, float min, float max)
         {
@@ -67,11 +64,6 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t)
         {
             return a + (b - a) * Clamp01(t);
-        }
-
-        public static bool Approximately(float a, float b)
-        {
-            return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
         }
     }
 
@@ -175,17 +167,6 @@ namespace UnityEngine
         {
             t = Mathf.Clamp01(t);
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-        }
-
-        public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-        {
-            Vector3 delta = target - current;
-            float distance = delta.magnitude;
-            if (distance <= maxDistanceDelta || distance == 0f)
-            {
-                return target;
-            }
-            return current + delta / distance * maxDistanceDelta;
         }
 
         public static Vector3 Project(Vector3 vector, Vector3 onNormal)
@@ -514,7 +495,6 @@ namespace UnityEngine
         public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
         public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-        public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
         public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
 
         public static Color operator *(Color c, float d) { return new Color(c.r * d, c.g * d, c.b * d, c.a * d); }
@@ -546,7 +526,6 @@ namespace UnityEngine
         public float yMin { get { return y; } }
         public float xMax { get { return x + width; } }
         public float yMax { get { return y + height; } }
-        public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
 
         public bool Contains(Vector2 point)
         {
@@ -569,11 +548,6 @@ namespace UnityEngine
 
         public Vector3 origin { get { return m_origin; } set { m_origin = value; } }
         public Vector3 direction { get { return m_direction; } set { m_direction = value.normalized; } }
-
-        public Vector3 GetPoint(float distance)
-        {
-            return m_origin + m_direction * distance;
-        }
     }
 
     /// <summary>
@@ -582,11 +556,6 @@ namespace UnityEngine
     public static class Random
     {
         private static System.Random s_random = new System.Random(12345);
-
-        public static void InitState(int seed)
-        {
-            s_random = new System.Random(seed);
-        }
 
         /// <summary>
         /// The maximum is exclusive for integers.
@@ -600,7 +569,5 @@ namespace UnityEngine
         {
             return min + (float)s_random.NextDouble() * (max - min);
         }
-
-        public static float value { get { return (float)s_random.NextDouble(); } }
     }
 }

@@ -102,11 +102,6 @@ namespace UnityEngine
             return m_children[index];
         }
 
-        public int GetSiblingIndex()
-        {
-            return m_parent == null ? Host.RootsOf(gameObject.m_rootScene).IndexOf(gameObject) : m_parent.m_children.IndexOf(this);
-        }
-
         public void SetAsLastSibling()
         {
             if (m_parent != null)
