@@ -30,7 +30,8 @@ public class AgentTests
         Assert.False(animator.GetBool("Idle"));
         Play.WaitFor(() => arrivals == 1, 3f, "the arrival");
         Assert.Equal(new Vector3(2f, 0.1f, 1f), player.AgentController.Agent.nextPosition);
-        Assert.Equal(new Vector3(2f, 0f, 3f).normalized, player.transform.forward);
+        Assert.Equal(player.AgentController.Agent.nextPosition, player.transform.position);
+        Assert.Equal(new Vector3(2f, 0f, 2f).normalized, player.transform.forward);
 
         player.AgentController.CanControl = false;
         Play.Run("wait 0.1");

@@ -53,7 +53,7 @@ public class OverlayTests
 
         Play.Run("key Escape", "click 840 460", "wait 1");
         Assert.False(agent.hasPath);
-        Assert.Equal(new Vector3(0f, 0f, -2f), agent.nextPosition);
+        Assert.Equal(new Vector3(0f, 0f, -1f), agent.nextPosition);
 
         Play.Run("key Escape", "click 840 460");
         Assert.Equal(new Vector3(2f, 0.1f, 1f), agent.destination);

@@ -49,13 +49,16 @@ public class RoomTests
         RoomController room = ToRoomFromSplash();
         Assert.Equal(RoomController.ORTHO_HEIGHT_4_3, room.GetCameraOrthoSize());
 
-        room.Player.transform.position = new Vector3(2f, 0f, 1f);
+        Play.Run("click 840 460", "wait 2");
+        Vector3 spot = room.Player.AgentController.Agent.destination;
+        Assert.Equal(spot, room.Player.transform.position);
         room.GoToDesktopScene(ScriptableObject.CreateInstance<EmailList>());
         Play.WaitForScene("Desktop_1", 10f);
         DesktopViewController.Instance.ExitDesktop();
         Play.WaitForScene("PrepRoom_1_1", 10f);
 
-        Assert.Equal(new Vector3(2f, 0f, 1f), RoomController.Instance.Player.transform.position);
+        // The height is the agent's, which starts on the floor at 0.
+        Assert.Equal(new Vector3(spot.x, 0f, spot.z), RoomController.Instance.Player.transform.position);
         Assert.True(RoomController.Instance.Cursor.CanControlCharacter);
     }
 
@@ -96,7 +99,7 @@ public class RoomTests
         Assert.NotEqual(new Vector3(0f, 0.1f, -1f), room.Player.AgentController.Agent.destination);
         Play.Run("key Escape");
 
-        Play.Run("click 940 160", "wait 2");
+        Play.Run("click 940 160", "wait 3");
         GameObject popup = ((InteractiveSpokenDialog)Play.Find("Coworker").GetComponent<InteractiveDestination>()).Popup;
         Assert.True(popup.activeSelf);
         Play.Run("click 640 260");

@@ -13,6 +13,7 @@ namespace UnityEngine.AI
         private Vector3 m_destination;
         private Vector3 m_nextPosition;
         private Vector3 m_velocity;
+        private Vector3 m_lastStep;
         private bool m_hasPath;
         private bool m_placed;
 
@@ -95,6 +96,12 @@ namespace UnityEngine.AI
             get { return m_velocity; }
         }
 
+        /// <summary>The move of the simulated position in the last step; sets of nextPosition and Warps are not steps.</summary>
+        internal Vector3 LastStep
+        {
+            get { return m_lastStep; }
+        }
+
         /// <summary>The simulated position; setting it warps the simulation.</summary>
         public Vector3 nextPosition
         {
@@ -161,11 +168,13 @@ namespace UnityEngine.AI
                 // The transform and the simulation are coupled: moves of the transform count.
                 m_nextPosition = transform.position;
             }
+            m_lastStep = Vector3.zero;
             if (!m_hasPath)
             {
                 m_velocity = Vector3.zero;
                 return;
             }
+            Vector3 start = m_nextPosition;
             Vector3 offset = m_destination - m_nextPosition;
             float distance = offset.magnitude;
             float step = m_speed * dt;
@@ -187,6 +196,7 @@ namespace UnityEngine.AI
                     Arrive();
                 }
             }
+            m_lastStep = m_nextPosition - start;
             if (m_updatePosition)
             {
                 transform.position = m_nextPosition;

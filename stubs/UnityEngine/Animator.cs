@@ -1,4 +1,5 @@
-// Stand-in for the engine: an animator that keeps its parameters and triggers (no clips, so no root motion).
+// Stand-in for the engine: an animator that keeps its parameters and triggers. There are no clips: its root motion is
+// the last step of the navigation agent on its object or a parent, as walk clips made for that agent would give.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
@@ -18,10 +19,29 @@ namespace UnityEngine
             return hash;
         }
 
-        /// <summary>Always zero: there are no clips.</summary>
+        /// <summary>The move of the agent on this object or a parent in its last step; zero without one.</summary>
         public Vector3 deltaPosition
         {
-            get { return Vector3.zero; }
+            get
+            {
+                UnityEngine.AI.NavMeshAgent agent = GetComponentInParent<UnityEngine.AI.NavMeshAgent>();
+                return agent != null ? agent.LastStep : Vector3.zero;
+            }
+        }
+
+        /// <summary>Each enabled animator sends OnAnimatorMove to the components of its object that have it.</summary>
+        internal static void MoveAll()
+        {
+            foreach (Animator animator in Host.FindLive<Animator>())
+            {
+                if (animator.enabled)
+                {
+                    foreach (Component component in animator.gameObject.m_components.ToArray())
+                    {
+                        Host.Send(component, "OnAnimatorMove");
+                    }
+                }
+            }
         }
 
         public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }

@@ -153,6 +153,7 @@ namespace UnityEngine
                     Resume(coroutine);
                 }
             }
+            Animator.MoveAll();
             UnityEngine.AI.NavMeshAgent.StepAll(Time.deltaTime);
             foreach (Coroutine coroutine in s_coroutines.ToArray())
             {
