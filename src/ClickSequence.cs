@@ -9,14 +9,16 @@ public class ClickSequence : SequenceableAction
     public GameObject ClickPosition;
     public StationCursor.StationButtonType RequiredCursor;
 
+    private CircleCollider2D m_clickCollider;
+
     public override void OnStartAction()
     {
         // The cursor's own collider is turned off so the point check does not hit it.
         StationController.Instance.StationCursor.EnableCollider(false);
-        // A new trigger is added each time the action starts.
-        CircleCollider2D clickCollider = ClickPosition.AddComponent<CircleCollider2D>();
-        clickCollider.radius = ColliderRadius;
-        clickCollider.isTrigger = true;
+        // A new trigger is added each time the action starts and removed when it ends.
+        m_clickCollider = ClickPosition.AddComponent<CircleCollider2D>();
+        m_clickCollider.radius = ColliderRadius;
+        m_clickCollider.isTrigger = true;
 
         SoldeNix.ManagerLocator.Overlay.Cursor.StationCursorDownEvent += OnClick;
     }
@@ -24,6 +26,7 @@ public class ClickSequence : SequenceableAction
     public override void OnEndAction()
     {
         StationController.Instance.StationCursor.EnableCollider(true);
+        Destroy(m_clickCollider);
     }
 
     protected virtual void OnClick(Vector2 mousePosition)

@@ -69,6 +69,7 @@ public class DragItemToTriggerSequence : SequenceableAction
                     FMODUnity.RuntimeManager.PlayOneShot(AudioOnDrop, StationController.Instance.StationCursor.transform.position);
                 }
 
+                m_holding = false;
                 ActionComplete();
             }
         }
@@ -96,6 +97,7 @@ public class DragItemToTriggerSequence : SequenceableAction
             {
                 FMODUnity.RuntimeManager.PlayOneShot(AudioOnDrop, StationController.Instance.StationCursor.transform.position);
             }
+            m_holding = false;
             ActionComplete();
         }
     }

@@ -116,16 +116,16 @@ public class EyeCappingSequence : SequenceableAction
     {
         if (m_eyeCompletion[0] && m_eyeCompletion[1])
         {
-            // Column = index % Columns, row offset = -(index / Rows) / Rows. With Columns = Rows =
+            // Column = index % Columns, row offset = -(index / Columns) / Rows. With Columns = Rows =
             // 4 and index 6, the offset is (0.5, -0.25).
-            BodyRenderer.material.mainTextureOffset = new Vector2((float)(BothEyesClosedIndex % Columns) / (float)Columns, (float)(-BothEyesClosedIndex / Rows) / (float)Rows);
+            BodyRenderer.material.mainTextureOffset = new Vector2((float)(BothEyesClosedIndex % Columns) / (float)Columns, (float)(-BothEyesClosedIndex / Columns) / (float)Rows);
         } else if (m_eyeCompletion[0])
         {
-            BodyRenderer.material.mainTextureOffset = new Vector2((float)(LeftEyeClosedIndex % Columns) / (float)Columns, (float)(-LeftEyeClosedIndex / Rows) / (float)Rows);
+            BodyRenderer.material.mainTextureOffset = new Vector2((float)(LeftEyeClosedIndex % Columns) / (float)Columns, (float)(-LeftEyeClosedIndex / Columns) / (float)Rows);
         }
         else if (m_eyeCompletion[1])
         {
-            BodyRenderer.material.mainTextureOffset = new Vector2((float)(RightEyeClosedIndex % Columns) / (float)Columns, (float)(-RightEyeClosedIndex / Rows) / (float)Rows);
+            BodyRenderer.material.mainTextureOffset = new Vector2((float)(RightEyeClosedIndex % Columns) / (float)Columns, (float)(-RightEyeClosedIndex / Columns) / (float)Rows);
         }
     }
 }

@@ -29,7 +29,7 @@ public class InteractiveRevealExit : InteractiveDestination
 		exitObject.SetActive( true );
 
 		var timer = 0.0f;
-		while( timer <= FadeTime )
+		while( timer < FadeTime )
 		{
 			// Clamping makes the final step land exactly on FadeTime, so the last frame sets alpha
 			// to 1 and the loop ends on the next pass.

@@ -76,6 +76,7 @@ public class MoveObjectAcrossLineSequence : SequenceableAction
                 }
 
                 // Completion disables this object, so Update stops running.
+                m_holding = false;
                 ActionComplete();
             }
         }
@@ -83,9 +84,9 @@ public class MoveObjectAcrossLineSequence : SequenceableAction
 
     private void OnMouseDown(Vector2 position)
     {
-        // Pickup only happens when the cursor type matches and the cursor sits over the object's
-        // collider.
-        if (SoldeNix.Singleton<StationController>.Instance.StationCursor.CurrentCursorType == RequiredCursor && m_objectCollider.OverlapPoint(SoldeNix.Singleton<StationController>.Instance.StationCursor.transform.position))
+        // Pickup only happens when nothing is held yet, the cursor type matches and the cursor sits
+        // over the object's collider.
+        if (!m_holding && SoldeNix.Singleton<StationController>.Instance.StationCursor.CurrentCursorType == RequiredCursor && m_objectCollider.OverlapPoint(SoldeNix.Singleton<StationController>.Instance.StationCursor.transform.position))
         {
             m_holding = true;
 
@@ -96,9 +97,10 @@ public class MoveObjectAcrossLineSequence : SequenceableAction
 
             if (!string.IsNullOrEmpty(AudioLoop))
             {
-                // The loop instance is created and positioned only.
+                // The loop instance is positioned, then started.
                 m_loopAudioEvent = RuntimeManager.CreateInstance(AudioLoop);
                 UpdateAudioPosition();
+                m_loopAudioEvent.start();
             }
         }
     }

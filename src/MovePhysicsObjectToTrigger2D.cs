@@ -93,8 +93,10 @@ public class MovePhysicsObjectToTrigger2D : SequenceableAction
         // Only the dragged object's own collider completes the action, not other bodies.
         if (colliderTwo == m_movingCollider)
         {
-            // Unparenting keeps the object in place after the action object is deactivated.
+            // Unparenting keeps the object in place after the action object is deactivated, and the
+            // cursor lets go of it, as a release would.
             PhysicsObject.transform.parent = null;
+            GetHinge().connectedBody = null;
             OnSequenceComplete.Invoke();
             ActionComplete();
         }

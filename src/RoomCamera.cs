@@ -41,6 +41,9 @@ public class RoomCamera : MonoBehaviour
             else if( value != 0 && m_alpha == 0 )
             {
                 gameObject.SetActive( true );
+                // HandleAlpha was unsubscribed while the object was inactive, so the material
+                // takes the new value here.
+                HandleAlpha( value );
             }
             m_alpha = value;
         }
@@ -124,6 +127,7 @@ public class RoomCamera : MonoBehaviour
 
         // An existing file with the same name is overwritten.
         File.WriteAllBytes(Path.Combine(path, fileName), texture.EncodeToPNG());
+        Destroy( texture );
 
         RenderTexture.active = null;
         Debug.Log( "Screenshot " + fileName + " saved as " + path );

@@ -56,6 +56,7 @@ public class StationCursor : MonoBehaviour
 
 		m_collider = gameObject.AddComponent<CircleCollider2D>();
 		m_collider.radius = Radius;
+		m_collider.enabled = false;
 
 		ManagerLocator.Overlay.Cursor.StationCursorUpEvent += HandleClickUp;
 		ManagerLocator.Overlay.Cursor.StationCursorHoldEvent += HandleClickHold;
@@ -69,6 +70,16 @@ public class StationCursor : MonoBehaviour
 		ManagerLocator.Overlay.Cursor.StationCursorDownEvent -= HandleClickDown;
 
 		ManagerLocator.Overlay.Cursor.SetCursorImage( null, Vector2.zero );
+
+		// The use sound goes with the cursor, as when the tool changes.
+		if ( m_hasUseSound )
+		{
+			if ( m_useSoundLoops )
+			{
+				m_lastAudioInstance.stop( FMOD.Studio.STOP_MODE.ALLOWFADEOUT );
+			}
+			m_lastAudioInstance.release();
+		}
 	}
 
 	private void Update()

@@ -60,6 +60,27 @@ public class AgentTests
     }
 
     [Fact]
+    public void AListenerThatSendsTheAgentOnAndSubscribesAgainHearsTheNextArrival()
+    {
+        NavMeshAgentController agent = NewAgent();
+        int arrivals = 0;
+        NavMeshAgentController.OnAgentArrival onArrival = null;
+        onArrival = () =>
+        {
+            if (++arrivals == 1)
+            {
+                agent.SetAgentDestination(new Vector3(2f, 0f, 0f));
+                agent.AgentArrivalEvent += onArrival;
+            }
+        };
+        agent.SetAgentDestination(new Vector3(1f, 0f, 0f));
+        agent.AgentArrivalEvent += onArrival;
+
+        Play.WaitFor(() => arrivals == 2, 3f, "the second arrival");
+        Assert.Equal(new Vector3(2f, 0f, 0f), agent.transform.position);
+    }
+
+    [Fact]
     public void DestinationsAreRefusedWithoutControlAndAcceptedOnesAreAnnounced()
     {
         NavMeshAgentController agent = NewAgent();

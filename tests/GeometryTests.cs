@@ -74,6 +74,22 @@ public class GeometryTests
     }
 
     [Fact]
+    public void AScaledLinePlacesAndWrapsInWorldSpaceAndClearingDropsTheOldSegments()
+    {
+        Line line = NewLine(new Vector3(1f, 0f, 0f));
+        line.transform.localScale = new Vector3(2f, 2f, 2f);
+        LineSegment segment = line.Segments[0];
+
+        Assert.Equal(new Vector3(5f, 4f, 0f), line.GetPositionAtDistance(4f));
+        line.Loop = true;
+        Assert.Equal(new Vector3(5f, 6f, 0f), line.MoveAlongLine(new Vector3(1f, 0f, 0f), -1f, ref segment));
+
+        line.SetSegments(new[] { Vector3.zero, Vector3.right });
+        Host.Step();
+        Assert.Equal(1, line.transform.childCount);
+    }
+
+    [Fact]
     public void ASegmentsEndsGoThroughItsMovedRotatedScaledTransform()
     {
         Host.Reset();

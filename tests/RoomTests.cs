@@ -112,6 +112,11 @@ public class RoomTests
         Assert.False(room.Player.GetComponentInChildren<Animator>().GetBool("UseComputer"));
         Play.Run("click 340 160");
         Play.WaitFor(() => Play.Find("StairsExit") != null && Play.Find("StairsExit").GetComponent<Renderer>().material.GetFloat("_Alpha") == 1f, 5f, "the revealed exit");
+        // The fade has ended: it no longer sets the alpha.
+        Material exit = Play.Find("StairsExit").GetComponent<Renderer>().material;
+        exit.SetFloat("_Alpha", 0.5f);
+        Play.Run("wait 0.1");
+        Assert.Equal(0.5f, exit.GetFloat("_Alpha"));
     }
 
     [Fact]

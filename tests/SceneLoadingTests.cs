@@ -31,6 +31,10 @@ public class SceneLoadingTests
         ManagerLocator.SceneManager.UnloadScene("Embalming_1");
         Play.Run("wait 0.1");
         Assert.False(Loaded("Embalming_1"));
+
+        Assert.True(ManagerLocator.SceneManager.LoadSceneAdditiveAsync("Embalming_1", null));
+        Play.Run("wait 0.1");
+        Assert.True(Loaded("Embalming_1"));
     }
 
     [Fact]
@@ -54,6 +58,23 @@ public class SceneLoadingTests
         Play.Run("wait 0.1");
         Assert.False(Loaded("Splash"));
         Assert.True(Loaded("Embalming_1") && Loaded("Embalming_2") && Loaded("Embalming_3"));
+    }
+
+    [Fact]
+    public void EvictionUnloadsAnUnlistedSceneByItsSceneName()
+    {
+        Play.Start("InitializationScene");
+        SoldeNix.SceneManager scenes = ManagerLocator.SceneManager;
+        scenes.SceneCacheCount = 2;
+
+        foreach (string scene in new[] { "InitializationScene", "Embalming_1", "Embalming_2" })
+        {
+            scenes.LoadSceneAdditiveAsync(scene, null);
+            Play.Run("wait 0.1");
+        }
+
+        Assert.False(Loaded("Splash") || Loaded("InitializationScene"));
+        Assert.True(Loaded("Embalming_1") && Loaded("Embalming_2"));
     }
 
     [Fact]

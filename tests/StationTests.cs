@@ -19,6 +19,14 @@ public class StationTests
         Play.WaitForScene(sequence, 12f);
     }
 
+    /// <summary>
+    /// An action of the scene's sequence, found while it still waits inactive for its turn.
+    /// </summary>
+    private static T SequenceAction<T>(string name) where T : SequenceableAction
+    {
+        return (T)Play.Find("Sequence").GetComponent<Sequence>().m_actions.Find(action => action.name == name);
+    }
+
     private static bool Started(string action)
     {
         return Play.Printed("Starting action " + action);
@@ -73,6 +81,8 @@ public class StationTests
     public void WashingShavingAndEyeCappingCountEveryPieceOnlyWithThePressedRightTool()
     {
         Play.Start("Embalming", "Embalming_1");
+        // An atlas of 2 columns by 4 rows: cell 6 is the first of the fourth row.
+        SequenceAction<EyeCappingSequence>("EyeCapping").Columns = 2;
         Play.Run(s_welcome);
         Play.Run("click 1240 680", "mouse 530 360", "drag 545 360", "mouse 620 360", "wait 1.5");
         Assert.False(Started("PickRazor"));
@@ -88,9 +98,9 @@ public class StationTests
         Play.Run("click 600 500");
         Assert.Equal(Vector2.zero, body.material.mainTextureOffset);
         Play.Run("click 1240 536", "click 600 500");
-        Assert.Equal(new Vector2(0.25f, 0f), body.material.mainTextureOffset);
+        Assert.Equal(new Vector2(0.5f, 0f), body.material.mainTextureOffset);
         Play.Run("click 680 500");
-        Assert.Equal(new Vector2(0.5f, -0.25f), body.material.mainTextureOffset);
+        Assert.Equal(new Vector2(0f, -0.75f), body.material.mainTextureOffset);
         Assert.True(Started("PickScalpel"));
     }
 
@@ -98,6 +108,8 @@ public class StationTests
     public void HoldingRestartsOnReleaseTheMachinePumpsAndTheSutureIsTracedInOrderFromAnEnd()
     {
         ToStation(2, "Embalming", "Embalming_2", false);
+        SequenceAction<TileableUVUpdateSequence>("RestedFace").Columns = 2;
+        Renderer body = Play.Find("Body").GetComponent<Renderer>();
         Play.Run("click 1240 200", "mouse 640 300", "down", "wait 0.5", "up");
         Assert.True(Play.Printed("[text] InfoText: Keep holding the trocar."));
         Play.Run("down", "wait 0.6");
@@ -116,6 +128,7 @@ public class StationTests
         Assert.False(Started("RestedFace"));
         Play.Run("drag 560 250");
         Assert.True(Started("RestedFace"));
+        Assert.Equal(new Vector2(0.5f, -0.5f), body.material.mainTextureOffset);
     }
 
     [Fact]
@@ -129,6 +142,7 @@ public class StationTests
         Assert.True(Play.Printed("[sound] one-shot event:/SFX/Cremation/RingDrop"));
 
         Play.Run("click 1240 344", "mouse 500 300", "drag 700 300");
+        Assert.True(Play.Printed("[sound] start event:/SFX/Cremation/TubeSlide"));
         Assert.False(Play.Printed("TubeDrop"));
         Play.Run("drag 850 300");
         Assert.True(Play.Printed("[sound] one-shot event:/SFX/Cremation/TubeDrop"));

@@ -88,9 +88,9 @@ namespace SoldeNix
 
 			// find position of point given traveled distance
 			LineSegment segment = Segments[i]; 
-			// For world space only the segment's position is added; its rotation and scale are not
-			// applied here.
-			return ((segment.EndPoint - segment.StartPoint).normalized * length) + segment.StartPoint + ((space == Space.World) ? segment.transform.position : Vector3.zero);
+			// For world space the point goes through the segment's transform, as its world end points do.
+			Vector3 point = ((segment.EndPoint - segment.StartPoint).normalized * length) + segment.StartPoint;
+			return (space == Space.World) ? segment.transform.localToWorldMatrix.MultiplyPoint3x4(point) : point;
 		}
 
 		public Vector3 GetMidpoint(Space space = Space.World)
@@ -181,9 +181,8 @@ namespace SoldeNix
 				{
                     // previous to last
                     currentSegment = Segments[Segments.Count - 1];
-					// The wrapped point is the local end point plus the segment's position, the
-					// same way GetPositionAtDistance builds world points.
-					newPosition = Segments[Segments.Count-1].EndPoint + Segments[Segments.Count-1].transform.position;
+					// The wrapped point is the last segment's world end point.
+					newPosition = Segments[Segments.Count-1].EndPointWorld;
 				}
 				else if(currentIndex > 0)
 				{
@@ -197,7 +196,7 @@ namespace SoldeNix
 				{
 					// first
 					currentSegment = Segments[0];
-					newPosition = Segments[0].StartPoint + Segments[0].transform.position;
+					newPosition = Segments[0].StartPointWorld;
 				}
 				else if(currentIndex + 1 < Segments.Count)
 				{
@@ -213,7 +212,7 @@ namespace SoldeNix
 		{
 			for(int i = 0; i < Segments.Count; i++)
 			{
-				Destroy(Segments[i]);
+				Destroy(Segments[i].gameObject);
 			}
 
 			Segments.Clear();

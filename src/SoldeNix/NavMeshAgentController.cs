@@ -100,10 +100,11 @@ namespace SoldeNix
                     }
                     else if(AgentArrivalEvent != null)
                     {
-                        AgentArrivalEvent.Invoke();
                         // Listeners are dropped after one arrival and must subscribe again for the
-                        // next one.
+                        // next one; those that do so while this arrival is handled are kept.
+                        OnAgentArrival arrival = AgentArrivalEvent;
                         AgentArrivalEvent = null;
+                        arrival.Invoke();
                     }
                 }
             }

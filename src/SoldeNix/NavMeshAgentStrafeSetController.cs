@@ -21,7 +21,10 @@ namespace SoldeNix
             {
                 Debug.LogError("The game object " + this.name + " must have a child with a Root Motion Controller.");
             }
-            m_rootMotionController.RootMotionAnimatorMoveEvent += OnRootMotionAnimatorMove;
+            else
+            {
+                m_rootMotionController.RootMotionAnimatorMoveEvent += OnRootMotionAnimatorMove;
+            }
 
 			m_animator = this.GetComponentInChildren<Animator>();
 

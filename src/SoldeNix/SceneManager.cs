@@ -286,7 +286,7 @@ namespace SoldeNix
             {
                 // When the cache holds SceneCacheCount entries, the oldest is unloaded before the
                 // new one is added. With the default 6, a seventh load unloads the first.
-                UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync(m_cachedScenes[0].name);
+                UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync(m_cachedScenes[0].SceneName);
                 m_cachedScenes[0].UpdateLoadProgress(0f);
                 // Frees assets that only the unloaded scene referenced.
                 Resources.UnloadUnusedAssets();
@@ -349,10 +349,12 @@ namespace SoldeNix
 			// check whether the scene has an associated SceneData asset
             m_sceneDictionary.TryGetValue(sceneName, out scene);
 
-            // Names missing from SceneList are ignored.
+            // Names missing from SceneList are ignored. An unloaded scene leaves the cache, so a
+            // later additive load loads it again.
             if(null != scene)
             {
                 UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync(scene.SceneAsset);
+                m_cachedScenes.Remove(scene);
             }
         }
 

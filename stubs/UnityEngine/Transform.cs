@@ -159,7 +159,8 @@ namespace UnityEngine
         {
             if (m_parent != null)
             {
-                m_parent.m_children.Remove(this);
+                // By reference: a destroyed transform no longer equals itself.
+                m_parent.m_children.RemoveAll(child => ReferenceEquals(child, this));
                 m_parent = null;
             }
             else
