@@ -69,7 +69,7 @@ namespace UnityEngine
         public override bool Equals(object other)
         {
             Object o = other as Object;
-            return (other == null || o != null) && this == o;
+            return (other == null || !ReferenceEquals(o, null)) && this == o;
         }
 
         public override int GetHashCode()

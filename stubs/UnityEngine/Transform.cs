@@ -159,8 +159,7 @@ namespace UnityEngine
         {
             if (m_parent != null)
             {
-                // By reference: a destroyed transform no longer equals itself.
-                m_parent.m_children.RemoveAll(child => ReferenceEquals(child, this));
+                m_parent.m_children.Remove(this);
                 m_parent = null;
             }
             else
