@@ -82,7 +82,7 @@ public class PlayerManager : MonoBehaviour
 
     public void SetNavPosition()
     {
-        AgentController.SetAgentoCurrentPosition();
+        AgentController.SetAgentToCurrentPosition();
     }
 
     public void PlayFootstepSound()

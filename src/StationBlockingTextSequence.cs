@@ -47,10 +47,10 @@ public class StationBlockingTextSequence : SequenceableAction
     {
         SoldeNix.Singleton<StationController>.Instance.SetDefaultText(TextPrompts[m_textIndex++]);
         // The delay blocks fast clicks from skipping past prompts.
-        StartCoroutine(WaitForTextPrmopt(1.0f));
+        StartCoroutine(WaitForTextPrompt(1.0f));
     }
 
-    private IEnumerator WaitForTextPrmopt(float time)
+    private IEnumerator WaitForTextPrompt(float time)
     {
         m_canContinue = false;
         float timer = 0.0f;

@@ -71,7 +71,7 @@ public class TraceablePath : MonoBehaviour
 
 		// Points are evenly spaced along the line, ends included. Example: length 10 with
 		// resolution 3 gives spacing 5, at 0, 5 and 10.
-		var pathSeperation = lineLength / ( PathResolution - 1 );
+		var pathSeparation = lineLength / ( PathResolution - 1 );
 
 		if( null != UntouchedPoint )
 		{
@@ -86,7 +86,7 @@ public class TraceablePath : MonoBehaviour
 
 		for( var i = 1; i < PathResolution; ++i )
 		{
-			var point = m_line.GetPositionAtDistance( i * pathSeperation );
+			var point = m_line.GetPositionAtDistance( i * pathSeparation );
 
 			CreatePointAtPosition( i, point );
 			m_points.Add( point );

@@ -152,7 +152,7 @@ namespace SoldeNix
         /// <summary>
         /// Sets the NavMeshAgent to stop at it's current position.
         /// </summary>
-        public void SetAgentoCurrentPosition()
+        public void SetAgentToCurrentPosition()
         {
             Agent.destination = this.transform.position;
             // Also setting nextPosition keeps the agent's simulated position matched to the
