@@ -22,7 +22,7 @@ public class ClickAndHoldSequence : SequenceableAction
     public override void OnStartAction()
     {
         SoldeNix.ManagerLocator.Overlay.Cursor.StationCursorDownEvent += OnClick;
-        SoldeNix.ManagerLocator.Overlay.Cursor.StationCursorHoldEvent += OnSubscribableTriggerStay;
+        SoldeNix.ManagerLocator.Overlay.Cursor.StationCursorHoldEvent += OnHold;
         SoldeNix.ManagerLocator.Overlay.Cursor.StationCursorUpEvent += OnRelease;
     }
 
@@ -48,7 +48,7 @@ public class ClickAndHoldSequence : SequenceableAction
         OnHoldCancelled.Invoke();
     }
 
-    void OnSubscribableTriggerStay(Vector2 mousePosition)
+    void OnHold(Vector2 mousePosition)
     {
         if (StationController.Instance.StationCursor.CurrentCursorType == RequiredCursor)
         {
@@ -67,7 +67,7 @@ public class ClickAndHoldSequence : SequenceableAction
 
                     // Unsubscribes before completing so later cursor events do not count again.
                     SoldeNix.ManagerLocator.Overlay.Cursor.StationCursorDownEvent -= OnClick;
-                    SoldeNix.ManagerLocator.Overlay.Cursor.StationCursorHoldEvent -= OnSubscribableTriggerStay;
+                    SoldeNix.ManagerLocator.Overlay.Cursor.StationCursorHoldEvent -= OnHold;
                     SoldeNix.ManagerLocator.Overlay.Cursor.StationCursorUpEvent -= OnRelease;
                     ActionComplete();
                 }

@@ -71,12 +71,12 @@ public class EyeCappingSequence : SequenceableAction
 
             if (clickableObj != null)
             {
-                SubscribableTrigger2D pointer = clickableObj.GetComponent<SubscribableTrigger2D>();
-                if (pointer != null)
+                SubscribableTrigger2D trigger = clickableObj.GetComponent<SubscribableTrigger2D>();
+                if (trigger != null)
                 {
                     // Calls the trigger handler directly with a null collider so a click behaves
                     // like an overlap.
-                    pointer.OnTriggerEnter2D(null);
+                    trigger.OnTriggerEnter2D(null);
                 }
             }
         }   

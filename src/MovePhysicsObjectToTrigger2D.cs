@@ -88,10 +88,10 @@ public class MovePhysicsObjectToTrigger2D : SequenceableAction
         GetHinge().connectedBody = null;
     }
 
-    private void OnSubscribableTriggerEnter(Collider2D colliderOne, Collider2D colliderTwo)
+    private void OnSubscribableTriggerEnter(Collider2D myCollider, Collider2D otherCollider)
     {
         // Only the dragged object's own collider completes the action, not other bodies.
-        if (colliderTwo == m_movingCollider)
+        if (otherCollider == m_movingCollider)
         {
             // Unparenting keeps the object in place after the action object is deactivated, and the
             // cursor lets go of it, as a release would.

@@ -21,26 +21,26 @@ public class SequenceCollectionSequence : SequenceableAction
 
     private int m_remainingActions;
 
-    private SequenceableAction.OnActionCompleted[] m_actions;
+    private SequenceableAction.OnActionCompleted[] m_completeHandlers;
 
     public override void OnStartAction()
     {
         // Each handler is stored so that exactly the same delegate can be unsubscribed later.
-        m_actions = new SequenceableAction.OnActionCompleted[m_actionsList.Count];
+        m_completeHandlers = new SequenceableAction.OnActionCompleted[m_actionsList.Count];
         m_remainingActions = m_actionsList.Count;
 
         for (int i = 0; i < m_actionsList.Count; i++)
         {
             // Copying the loop variable gives each lambda its own index.
             int index = i;
-            m_actions[i] = () =>
+            m_completeHandlers[i] = () =>
             {
-                m_actionsList[index].ActionCompleteEvent -= m_actions[index];
+                m_actionsList[index].ActionCompleteEvent -= m_completeHandlers[index];
                 m_actionsList[index].enabled = false;
                 DecrementActionCounter();
             };
 
-            m_actionsList[i].ActionCompleteEvent += m_actions[i];
+            m_actionsList[i].ActionCompleteEvent += m_completeHandlers[i];
             m_actionsList[i].StartAction();
         }
     }

@@ -28,8 +28,8 @@ public class ShavingSequence : SequenceableAction
             CircleCollider2D circle = child.gameObject.AddComponent<CircleCollider2D>();
             circle.radius = ColliderSize;
             circle.isTrigger = true;
-            SubscribableTrigger2D pointer = child.gameObject.AddComponent<SubscribableTrigger2D>();
-            pointer.TriggerEnterEvent += (childCollider, otherCollider) =>
+            SubscribableTrigger2D trigger = child.gameObject.AddComponent<SubscribableTrigger2D>();
+            trigger.TriggerEnterEvent += (childCollider, otherCollider) =>
             {
                 // Hairs are only removed while the mouse is held, so hovering alone does nothing.
                 if (ManagerLocator.Overlay.Cursor.IsMouseDown)

@@ -25,8 +25,8 @@ public class WashingSequence : SequenceableAction
             CircleCollider2D circle = child.gameObject.AddComponent<CircleCollider2D>();
             circle.radius = ColliderSize;
             circle.isTrigger = true;
-            SubscribableTrigger2D pointer = child.gameObject.AddComponent<SubscribableTrigger2D>();
-            pointer.TriggerEnterEvent += (childCollider, otherCollider) =>
+            SubscribableTrigger2D trigger = child.gameObject.AddComponent<SubscribableTrigger2D>();
+            trigger.TriggerEnterEvent += (childCollider, otherCollider) =>
             {
                 // Only removes dirt while the mouse is held down.
                 if (ManagerLocator.Overlay.Cursor.IsMouseDown)
@@ -47,13 +47,13 @@ public class WashingSequence : SequenceableAction
         spriteRender.sprite = DirtSprites[Random.Range(0, DirtSprites.Length)];
     }
 
-    private void OnTouchPointTriggered(Transform hairTransform)
+    private void OnTouchPointTriggered(Transform dirtTransform)
     {
         if (SoldeNix.Singleton<StationController>.Instance.StationCursor.CurrentCursorType == RequiredCursor)
         {
             // Disabling the collider prevents repeat triggers and a double decrement.
-            hairTransform.GetComponent<Collider2D>().enabled = false;
-            StartCoroutine(FadeOutToTarget(hairTransform, 1.0f));
+            dirtTransform.GetComponent<Collider2D>().enabled = false;
+            StartCoroutine(FadeOutToTarget(dirtTransform, 1.0f));
         }
     }
 

@@ -167,15 +167,15 @@ namespace SoldeNix
 		/// </summary>
 		public Vector3 MoveAlongLine(Vector3 startingPosition, float distance, ref LineSegment currentSegment) 
 		{
-			Vector3 _distance = (currentSegment.EndPoint - currentSegment.StartPoint).normalized * distance;
+			Vector3 offset = (currentSegment.EndPoint - currentSegment.StartPoint).normalized * distance;
 			int currentIndex = Segments.IndexOf(currentSegment);
 
 			Vector3 newPosition;
-			// ss is true when the clamped result is one of the segment's end points.
-			bool ss = currentSegment.GetClosestPointOnLine(_distance + startingPosition, out newPosition);
+			// isEndPoint is true when the clamped result is one of the segment's end points.
+			bool isEndPoint = currentSegment.GetClosestPointOnLine(offset + startingPosition, out newPosition);
 
 			// last or first points
-			if(distance < 0 && ss)
+			if(distance < 0 && isEndPoint)
 			{
 				if(currentIndex == 0 && Loop)
 				{
@@ -190,7 +190,7 @@ namespace SoldeNix
 					currentSegment = Segments[currentIndex-1];
 				}
 			}
-			else if(distance > 0 && ss)
+			else if(distance > 0 && isEndPoint)
 			{
 				if(currentIndex == Segments.Count-1 && Loop)
 				{
