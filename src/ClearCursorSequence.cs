@@ -7,8 +7,7 @@ public class ClearCursorSequence : SequenceableAction
 {
     public override void OnStartAction()
     {
-        StationCursor.StationButtonType type = StationCursor.StationButtonType.None; 
-        StationController.Instance.StationCursor.ChangeCursorType(type, null, Vector2.zero, null, false);
+        StationController.Instance.StationCursor.ChangeCursorType(StationCursor.StationButtonType.None, null, Vector2.zero, null, false);
 
         ActionComplete();
     }

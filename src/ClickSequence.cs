@@ -31,10 +31,9 @@ public class ClickSequence : SequenceableAction
 
     protected virtual void OnClick(Vector2 mousePosition)
     {
-        Collider2D targetCollider;
         // OverlapPoint checks every collider, not only the one added here.
         if (StationController.Instance.StationCursor.CurrentCursorType == RequiredCursor &&
-            (targetCollider = Physics2D.OverlapPoint(StationController.Instance.StationCursor.transform.position)))
+            Physics2D.OverlapPoint(StationController.Instance.StationCursor.transform.position))
         {
             SoldeNix.ManagerLocator.Overlay.Cursor.StationCursorDownEvent -= OnClick;
             ActionComplete();

@@ -24,7 +24,6 @@ public class EmbalmingFluidPumpSequence : SequenceableAction
         // Captured once so the lerp always runs from the height the pump started at, not from the
         // height of the previous frame.
         float startHeight = (SoldeNix.Singleton<StationController>.Instance.GetStationButton(StationCursor.StationButtonType.EmbalmingMachine) as EmbalmingButton).Liquid.rect.height;
-        Material mat = TubeRenderer.material;
         while(timer < PumpTime)
         {
             // Clamping makes the last frame land exactly on PumpTime, so percent reaches 1 and the

@@ -118,14 +118,14 @@ public class EyeCappingSequence : SequenceableAction
         {
             // Column = index % Columns, row offset = -(index / Columns) / Rows. With Columns = Rows =
             // 4 and index 6, the offset is (0.5, -0.25).
-            BodyRenderer.material.mainTextureOffset = new Vector2((float)(BothEyesClosedIndex % Columns) / (float)Columns, (float)(-BothEyesClosedIndex / Columns) / (float)Rows);
+            BodyRenderer.material.mainTextureOffset = new Vector2((float)(BothEyesClosedIndex % Columns) / Columns, (float)(-BothEyesClosedIndex / Columns) / Rows);
         } else if (m_eyeCompletion[0])
         {
-            BodyRenderer.material.mainTextureOffset = new Vector2((float)(LeftEyeClosedIndex % Columns) / (float)Columns, (float)(-LeftEyeClosedIndex / Columns) / (float)Rows);
+            BodyRenderer.material.mainTextureOffset = new Vector2((float)(LeftEyeClosedIndex % Columns) / Columns, (float)(-LeftEyeClosedIndex / Columns) / Rows);
         }
         else if (m_eyeCompletion[1])
         {
-            BodyRenderer.material.mainTextureOffset = new Vector2((float)(RightEyeClosedIndex % Columns) / (float)Columns, (float)(-RightEyeClosedIndex / Columns) / (float)Rows);
+            BodyRenderer.material.mainTextureOffset = new Vector2((float)(RightEyeClosedIndex % Columns) / Columns, (float)(-RightEyeClosedIndex / Columns) / Rows);
         }
     }
 }

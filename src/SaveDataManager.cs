@@ -144,11 +144,9 @@ public class SaveDataManager : MonoBehaviour, IManager
                 {
                     var json = JsonUtility.ToJson( GameData );
                     stream.Write( json );
-                    var options = Options;
                     // The options record the slot just written, so the next load reads the newest
                     // save.
-                    options.SaveSlot = m_currentSaveSlot;
-                    Options = options;
+                    Options.SaveSlot = m_currentSaveSlot;
                     SaveOptionsData().Join();
 
                     // Slots alternate: after writing slot 0, the next save goes to slot 1, then

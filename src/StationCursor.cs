@@ -109,7 +109,7 @@ public class StationCursor : MonoBehaviour
 		}
 
 		// The collider only turns on while pressed and only if EnableCollider has not blocked it.
-		m_collider.enabled = true && m_colliderAllowed;
+		m_collider.enabled = m_colliderAllowed;
 		if( m_hasUseSound )
 		{
 			m_lastAudioInstance.start();
