@@ -99,7 +99,7 @@ public class EyeCappingSequence : SequenceableAction
 
         UpdateTexture();
 
-        if (m_eyeCompletion[0] && m_eyeCompletion[1])
+        if (m_eyeCompletion[(int)EmbalmingEyes.Left] && m_eyeCompletion[(int)EmbalmingEyes.Right])
         {
             // Unsubscribed here as well as in OnEndAction; removing a handler that is no longer
             // attached does nothing.
@@ -114,16 +114,16 @@ public class EyeCappingSequence : SequenceableAction
     /// </summary>
     private void UpdateTexture()
     {
-        if (m_eyeCompletion[0] && m_eyeCompletion[1])
+        if (m_eyeCompletion[(int)EmbalmingEyes.Left] && m_eyeCompletion[(int)EmbalmingEyes.Right])
         {
             // Column = index % Columns, row offset = -(index / Columns) / Rows. With Columns = Rows =
             // 4 and index 6, the offset is (0.5, -0.25).
             BodyRenderer.material.mainTextureOffset = new Vector2((float)(BothEyesClosedIndex % Columns) / Columns, (float)(-BothEyesClosedIndex / Columns) / Rows);
-        } else if (m_eyeCompletion[0])
+        } else if (m_eyeCompletion[(int)EmbalmingEyes.Left])
         {
             BodyRenderer.material.mainTextureOffset = new Vector2((float)(LeftEyeClosedIndex % Columns) / Columns, (float)(-LeftEyeClosedIndex / Columns) / Rows);
         }
-        else if (m_eyeCompletion[1])
+        else if (m_eyeCompletion[(int)EmbalmingEyes.Right])
         {
             BodyRenderer.material.mainTextureOffset = new Vector2((float)(RightEyeClosedIndex % Columns) / Columns, (float)(-RightEyeClosedIndex / Columns) / Rows);
         }
