@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J19 agents: NavMeshAgentController and the player's NavMeshAgentStrafeSetController.
+/// Agents: NavMeshAgentController and the player's NavMeshAgentStrafeSetController.
 /// </summary>
 public class AgentTests
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J1 boot and J2 direct start.
+/// Boot and direct start.
 /// </summary>
 public class BootTests
 {

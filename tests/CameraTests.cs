@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J17 room cameras.
+/// Room cameras.
 /// </summary>
 public class CameraTests
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J5 the desktop, started on its own: its debug list.
+/// The desktop, started on its own: its debug list.
 /// </summary>
 public class DesktopTests
 {

@@ -3,7 +3,7 @@ using Xunit;
 using SceneManager = UnityEngine.SceneManagement.SceneManager;
 
 /// <summary>
-/// J11 credits and J12 thank you.
+/// Credits and thank you.
 /// </summary>
 public class EndingTests
 {

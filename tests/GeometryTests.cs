@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J18 geometry: Line, LineSegment and PhysicsUtils through their public calls.
+/// Geometry: Line, LineSegment and PhysicsUtils through their public calls.
 /// </summary>
 public class GeometryTests
 {

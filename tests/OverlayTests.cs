@@ -5,7 +5,7 @@ using Xunit;
 using SceneManager = UnityEngine.SceneManagement.SceneManager;
 
 /// <summary>
-/// J14 pause and debug menu, J15 music, J16 demo manager.
+/// Pause and debug menu, music, demo manager.
 /// </summary>
 public class OverlayTests
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J6 room setup, J7 room control and J8 room transitions.
+/// Room setup, room control and room transitions.
 /// </summary>
 public class RoomTests
 {

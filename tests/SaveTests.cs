@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J13 saving: save slots, the options file, SaveOptions, ResetOptionsToSaved and ClearSaveData.
+/// Saving: save slots, the options file, SaveOptions, ResetOptionsToSaved and ClearSaveData.
 /// </summary>
 public class SaveTests
 {

@@ -5,7 +5,7 @@ using Xunit;
 using EngineScenes = UnityEngine.SceneManagement.SceneManager;
 
 /// <summary>
-/// J3 scene loading through SoldeNix.SceneManager, and J4 the loading screen.
+/// Scene loading through SoldeNix.SceneManager, and the loading screen.
 /// </summary>
 public class SceneLoadingTests
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J9 stations and J10 sequences, driven by the example's tool buttons (a column at x 1240: Sponge 680, Razor 632,
+/// Stations and sequences, driven by the example's tool buttons (a column at x 1240: Sponge 680, Razor 632,
 /// CottonBall 536, Thread 488, Scalpel 392, Tubing 344, Trocar 200, EmbalmingMachine 152, Forceps 104).
 /// </summary>
 public class StationTests
