@@ -69,17 +69,8 @@ public class StationCursor : MonoBehaviour
 		ManagerLocator.Overlay.Cursor.StationCursorHoldEvent -= HandleClickHold;
 		ManagerLocator.Overlay.Cursor.StationCursorDownEvent -= HandleClickDown;
 
-		ManagerLocator.Overlay.Cursor.SetCursorImage( null, Vector2.zero );
-
-		// The use sound goes with the cursor, as when the tool changes.
-		if ( m_hasUseSound )
-		{
-			if ( m_useSoundLoops )
-			{
-				m_lastAudioInstance.stop( FMOD.Studio.STOP_MODE.ALLOWFADEOUT );
-			}
-			m_lastAudioInstance.release();
-		}
+		// Clearing the tool also lets go of its use sound and restores the default cursor image.
+		ChangeCursorType( StationButtonType.None, null, Vector2.zero, null, false );
 	}
 
 	private void Update()
